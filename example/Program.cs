@@ -7,7 +7,7 @@ public static class Program
 {
     const float Step = 0.02f;
     const float Seconds = 120;
-    const float ShotInterval = 0.4f;
+    const float ShotInterval = 0.8f;
 
     public static int Main(string[] args)
     {
@@ -32,20 +32,24 @@ public static class Program
         float blood = player.blood;
         int coins = Data.JinBiShu;
         int ads = 0;
+        int reloading = 0;
         float nextShot = 1;
         while (Time.time < Seconds && !over && !Player.isGameOver && UIMenuBase.CurrentSelectLevel <= UIMenuBase._instance.gameLevelDates.Length)
         {
             int enemies = EnemyManager.EnemyNumbers;
             int lv = UIMenuBase.CurrentSelectLevel;
             Host.Step(Step);
-            if (Time.time >= nextShot)
+            GameObject[] living = GameObject.FindGameObjectsWithTag("Gangsters");
+            int reloads = System.Array.FindAll(living, o => o.GetComponent<Enemy>().gState == Enemy.EnemyState.Reload).Length;
+            if (reloads > reloading)
             {
-                nextShot += ShotInterval;
-                GameObject[] living = GameObject.FindGameObjectsWithTag("Gangsters");
-                if (living.Length > 0)
-                {
-                    living[Random.Range(0, living.Length)].GetComponent<Enemy>().ApplyDamage(Random.value < 0.25f);
-                }
+                Say("an enemy reloads");
+            }
+            reloading = reloads;
+            if (Time.time >= nextShot && living.Length > 0)
+            {
+                nextShot = Time.time + ShotInterval;
+                living[Random.Range(0, living.Length)].GetComponent<Enemy>().ApplyDamage(Random.value < 0.25f);
             }
             if (player.blood != blood)
             {
@@ -70,7 +74,7 @@ public static class Program
                 Say("ad requested: " + RiseSdk.Instance.requests[ads]);
             }
         }
-        Say(Player.isGameOver ? "player dead" : "end");
+        Say(Player.isGameOver ? "player dead" : over ? "level over" : Time.time < Seconds ? "no more levels" : "time up");
         if (Data.MoShi == Data.Mode.Custom)
         {
             foreach (GameObject row in UIGameIn.instance.rankings)
