@@ -361,7 +361,7 @@ public class Enemy : MonoBehaviour {
             man.SetDestination(fightHidePos.position);
         }
 
-        if (gRandomWalk == MoveType.run)
+        if (gHide == MoveType.run)
         {
             man.speed = 3.5f;
         }
@@ -597,6 +597,7 @@ public class Enemy : MonoBehaviour {
                     else if (UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].SniperLevel)
                     {
                         gState = EnemyState.FightHide;
+                        hasFightingGCount++;
                     }
                 }
             }
@@ -1261,6 +1262,11 @@ public class Enemy : MonoBehaviour {
         {
             if (this.gState != EnemyState.Fighting)
             {
+                // An enemy that held no fighting slot takes one, since Killed releases it.
+                if (this.gState == EnemyState.Idle || this.gState == EnemyState.Hide || this.gState == EnemyState.RandomWalk || this.gState == EnemyState.ReadyFight)
+                {
+                    hasFightingGCount++;
+                }
                 this.gState = EnemyState.Fighting;
             }
 

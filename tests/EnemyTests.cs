@@ -238,6 +238,22 @@ public class EnemyTests
         EnemyManager.instance.CreateOneWaveEnemy();
         RunUntil(() => false, 0.1f);
         Assert.Equal(2, Count(Enemies(), Enemy.EnemyState.RandomWalk));
+        // A walker took no fighting slot, so killing one frees none for the other.
+        Kill(Enemies().First(e => e.gState == Enemy.EnemyState.RandomWalk));
+        RunUntil(() => false, 0.1f);
+        Assert.Equal(1, Count(Enemies(), Enemy.EnemyState.RandomWalk));
+        // On a sniper level a walker that spots the player may take cover first; that starts its
+        // fight too, so once all are dead every slot is free and none more.
+        Enemy[] sniper = Play(Data.Mode.Custom, 3);
+        Random.seed = 0;
+        FireBtnEvent.isUserShoot = true;
+        Host.Step(0.02f);
+        Assert.Equal(Enemy.EnemyState.FightHide, sniper[2].gState);
+        foreach (Enemy enemy in sniper)
+        {
+            Kill(enemy);
+        }
+        Assert.Equal(0, typeof(Enemy).GetField("hasFightingGCount", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
     }
 
     [Fact]
