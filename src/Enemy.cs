@@ -833,7 +833,7 @@ public class Enemy : MonoBehaviour {
                     // Range 1–5 covers every die type except None. Because gDie is then set, the
                     // death animation is requested only once.
                     gDie = (DieType)Random.Range(1, 6);
-                    PlayDie2();
+                    PlayDie();
                 }
                 break;
         }
@@ -925,7 +925,7 @@ public class Enemy : MonoBehaviour {
         }
     }
 
-    void PlayDie2()
+    void PlayDie()
     {
         if (prePlayAnimName.Equals(string.Empty + gDie))
         {
