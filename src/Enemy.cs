@@ -135,7 +135,7 @@ public class Enemy : MonoBehaviour {
     public GameObject Head;
     public float FindTime;
 
-    void setGunProperty2()
+    void setGunProperty()
     {
         if (gunType == EnemyWeaponType.AK47)
         {
@@ -230,7 +230,7 @@ public class Enemy : MonoBehaviour {
         rewardCoins = (int)(4 / this.defense);
         #endregion
 
-        setGunProperty2();
+        setGunProperty();
         gState = EnemyState.RandomWalk;
     }
 
@@ -667,7 +667,7 @@ public class Enemy : MonoBehaviour {
                     starTime = Time.time;
                     TIMELONG = Random.Range(5.1f, 10.1f);
                 }
-                setGunProperty2();
+                setGunProperty();
                 break;
             default:
                 //静止状态
@@ -685,7 +685,7 @@ public class Enemy : MonoBehaviour {
                     gFighting = FightType.None;
                     starTime = 0;
                 }
-                setGunProperty2();
+                setGunProperty();
                 break;
         }
 
@@ -694,7 +694,7 @@ public class Enemy : MonoBehaviour {
         // The enemy shoots only from a standing style and only with a clear line. TowardPlayer
         // returns false once the enemy is aligned, or at most every 0.8 seconds while it is still
         // turning.
-        if (gFighting != FightType.run && gFighting != FightType.walk && FindPlayer2())
+        if (gFighting != FightType.run && gFighting != FightType.walk && FindPlayerOrSearch())
         {
             if (!TowardPlayer())
             {
@@ -1165,7 +1165,7 @@ public class Enemy : MonoBehaviour {
     /// <summary>
     /// 发射射线，发现玩家
     /// </summary>
-    bool FindPlayer2()
+    bool FindPlayerOrSearch()
     {
         if (!towardPlayer)
         {
