@@ -192,12 +192,11 @@ public class Enemy : MonoBehaviour {
             diFangNanDuXiShu = 1;
         }
         // 防御力
-        float defense = 0.3f - diFangNanDuXiShu * 0.01f;
+        defense = 0.3f - diFangNanDuXiShu * 0.01f;
         if (defense < 0.2f)
         {
             defense = 0.2f;
         }
-        this.defense = defense;
         //移动中射击几率
         moveFight = diFangNanDuXiShu * 0.02f + 0.1f;
         if (moveFight > 0.5f)
@@ -227,7 +226,7 @@ public class Enemy : MonoBehaviour {
         hitPlayRandom = Random.Range(0.15f, hitPlayRandom);
         MoveShootRandom = hitPlayRandom;
         //击杀奖励
-        rewardCoins = (int)(4 / this.defense);
+        rewardCoins = (int)(4 / defense);
         #endregion
 
         setGunProperty();
